@@ -1,0 +1,13 @@
+/*
+ * Three version states, numbered 0 to 2 in declaration order.
+ */
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public enum VersionState
+{
+    Dirty,
+    Updated,
+    Avaliable
+}
