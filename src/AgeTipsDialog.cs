@@ -2,7 +2,6 @@
  * Dialog subclass with no members of its own; all of its behaviour comes from Dialog.
  */
 using ByteDance.Union;
-using DigitalRubyShared;
 using UnityEngine;
 using UnityEngine.UI;
 

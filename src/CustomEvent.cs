@@ -47,7 +47,7 @@ public class CustomEvent : Singleton<CustomEvent>
         }
     }
 
-    public void Emit(string eventName, object[] args = null)
+    public void Emit(string eventName, params object[] args)
     {
         if (isDestroy) return;
         if (eventMap.ContainsKey(eventName))

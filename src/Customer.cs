@@ -29,8 +29,8 @@ public class Customer : People
     }
 
     /// <summary>
-    /// Seconds spent eating; reloaded from the upgrade service in Init and whenever "RefreshSpeed"
-    /// fires.
+    /// Seconds spent eating; reloaded from the upgrade service in Init and whenever
+    /// "RefreshEatingTime" fires.
     /// </summary>
     public float eatingTime;
     [HideInInspector] public Transform exitTransform;
@@ -57,13 +57,13 @@ public class Customer : People
     protected override void RegisterEvents()
     {
         base.RegisterEvents();
-        Singleton<CustomEvent>.Instance.On("RefreshSpeed", RefreshEatingTime);
+        Singleton<CustomEvent>.Instance.On("RefreshEatingTime", RefreshEatingTime);
     }
 
     protected override void UnRegisterEvents()
     {
         base.UnRegisterEvents();
-        Singleton<CustomEvent>.Instance?.Off("RefreshSpeed", RefreshEatingTime);
+        Singleton<CustomEvent>.Instance?.Off("RefreshEatingTime", RefreshEatingTime);
     }
 
     void OnTriggerEnter(Collider other)

@@ -31,7 +31,7 @@ public class FlyAsset : ScriptableObject
 
         if (count % rewardPool.Count == 0)
         {
-            rewardPool.UnOrderList();
+            MathEx.UnOrderList(rewardPool);
         }
         count++;
         return rewardPool[(count-1) % rewardPool.Count];

@@ -5,11 +5,8 @@
  * splash ad. Local flags shared between the callbacks and the WaitUntil conditions gate each
  * stage.
  */
-using Assets.SimpleLocalization;
 using ByteDance.Union;
 using Newtonsoft.Json;
-using Pool2;
-using SimpleJSON;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +16,20 @@ using UnityEngine.UI;
 public class MainScene : BaseView
 {
     LGAbsRealName _realName;
+
+    /// <summary>
+    /// Loads the services when the game starts, before Start waits for the ads and before the
+    /// real-name callback can raise a level.
+    /// </summary>
+    [RuntimeInitializeOnLoadMethod]
+    static void LoadServices()
+    {
+        Singleton<UpgradeService>.Instance.Load();
+        Singleton<EarnService>.Instance.Load();
+        Singleton<AdsManager>.Instance.Load();
+        SoundManager.Instance.Load();
+    }
+
     void Start()
     {
         var agelimit = GetButton("ButtonAge").transform;

@@ -316,7 +316,7 @@ public struct MathEx
     /// Floors to bit decimal places: 3.14159 with bit 2 gives 3.14, and -1.23 with bit 1 gives
     /// -1.3.
     /// </summary>
-    public static float FixedDecimal(float src, int bit)
+    public static float FixedDecimal(float src, int bit = 2)
     {
         return Mathf.Floor(src * Mathf.Pow(10, bit)) / Mathf.Pow(10, bit);
     }

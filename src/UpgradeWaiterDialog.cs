@@ -3,7 +3,6 @@
  * every upgrade item, and currency changes refresh their levels. Every 20 seconds it picks one
  * buyable waiter upgrade at random and shows a pointing finger on it.
  */
-using DuloGames.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

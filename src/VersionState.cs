@@ -3,7 +3,6 @@
  */
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public enum VersionState
 {

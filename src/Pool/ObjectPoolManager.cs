@@ -16,12 +16,6 @@ namespace Pool
         public string name;
     }
 
-    public enum GroupID
-    {
-        ItemIcon,
-        ItemIconForge,
-    }
-
     public class TempPoolRoot : MonoBehaviour
     {
 

@@ -1,0 +1,167 @@
+// Stand-in for UnityEngine.UI.Selectable, Button, Toggle, Slider and ScrollRect (Unity UI, not
+// available here). Pointer handlers are called by whoever delivers pointer events; a click acts
+// only while the control is active and interactable. Nothing is drawn.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        [SerializeField] bool m_Interactable = true;
+
+        protected Selectable()
+        {
+        }
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public virtual bool IsInteractable()
+        {
+            return m_Interactable;
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        protected Button()
+        {
+        }
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+                m_OnClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        protected Toggle()
+        {
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value)
+                    return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+                isOn = !isOn;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1;
+        [SerializeField] float m_Value;
+        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+        protected Slider()
+        {
+        }
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; }
+        }
+
+        public virtual float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (m_Value == v)
+                    return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+    }
+
+    // Keeps the normalized scroll positions (0..1; vertical 1 is the top) without moving content.
+    public class ScrollRect : UIBehaviour
+    {
+        [SerializeField] float m_VerticalNormalizedPosition = 1;
+        [SerializeField] float m_HorizontalNormalizedPosition;
+
+        protected ScrollRect()
+        {
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get { return m_VerticalNormalizedPosition; }
+            set { m_VerticalNormalizedPosition = Mathf.Clamp01(value); }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get { return m_HorizontalNormalizedPosition; }
+            set { m_HorizontalNormalizedPosition = Mathf.Clamp01(value); }
+        }
+    }
+}
