@@ -35,7 +35,7 @@ public static class EncryptHelper
         MemoryStream ms = new MemoryStream(encs);
         CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
 
-        cs.Read(data, 0, data.Length);
+        cs.ReadAtLeast(data, data.Length, false);
 
         // For example, "5" encrypts to one 16-byte block. Decrypting gives one byte followed by 15
         // zero bytes, and TrimEnd removes them to return "5".

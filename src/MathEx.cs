@@ -153,7 +153,7 @@ public struct MathEx
     {
         if (vector.x == 0)
         {
-            return new Vector2(0, 1);
+            return new Vector2(1, 0);
         }
         // For nonzero x, (-y/x, 1) dotted with (x, y) is zero, so this is a unit perpendicular
         // with positive y. For example, (1, 1) gives about (-0.707, 0.707).

@@ -36,6 +36,7 @@ public abstract class GameTest : IDisposable
     {
         Engine.Stop();
         Engine.LogSink = Console.WriteLine;
-        Directory.Delete(DataDir, true);
+        if (Directory.Exists(DataDir))
+            Directory.Delete(DataDir, true);
     }
 }

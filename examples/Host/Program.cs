@@ -38,7 +38,6 @@ public static class Program
     public static int Main(string[] args)
     {
         RegisterScenes();
-        Engine.Start(args.Length > 0 ? args[0] : "save");
         var commands = new BlockingCollection<string>();
         new Thread(() =>
         {
@@ -46,6 +45,8 @@ public static class Program
                 commands.Add(line);
             commands.CompleteAdding();
         }) { IsBackground = true }.Start();
+        // Started after the reader, so piped commands are queued before the first frame.
+        Engine.Start(args.Length > 0 ? args[0] : "save");
         while (!Engine.QuitRequested && !stop)
         {
             if (commands.TryTake(out string line))

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AudioClip and AudioSource (Unity engine, not available here): no sound
-// is made; the source keeps its settings and play state to be read back.
+// is made; the source keeps its settings and play state to be read back. Play On Awake (on by
+// default, as in Unity) starts a source that has a clip when it wakes.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,6 +19,7 @@ namespace UnityEngine
         [SerializeField] float m_Volume = 1;
         [SerializeField] bool m_Loop;
         [SerializeField] bool m_Mute;
+        [SerializeField] bool m_PlayOnAwake = true;
 
         // Stand-in only: the latest clips given to PlayOneShot (at most 20), oldest first.
         public List<AudioClip> oneShots { get; } = new List<AudioClip>();
@@ -47,6 +49,12 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get; private set; }
+
+        void Awake()
+        {
+            if (m_PlayOnAwake && m_Clip != null)
+                Play();
+        }
 
         public void Play()
         {
