@@ -5,7 +5,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +32,22 @@ public abstract class GameTest : IDisposable
     protected void Launch(int scene = 0)
     {
         Engine.Start(DataDir, scene);
+    }
+
+    /// <summary>Whether an active object's path ends with this one.</summary>
+    protected static bool Shown(string path)
+    {
+        return Pointer.FindAll(path).Any();
+    }
+
+    protected static string Text(string path)
+    {
+        return Pointer.FindAll(path).First().GetComponent<Text>().text;
+    }
+
+    protected static int Money
+    {
+        get { return UnityEngine.Object.FindObjectOfType<GameManager>().collectedMoney; }
     }
 
     public void Dispose()

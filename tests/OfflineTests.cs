@@ -18,8 +18,6 @@ public class OfflineTests : GameTest
         Engine.Step();
     }
 
-    static int Money => Object.FindObjectOfType<GameManager>().collectedMoney;
-
     [Fact]
     public void TimeAwayIsPaidTripleByVideoOrOnceThroughTripleDialog()
     {

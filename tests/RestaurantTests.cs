@@ -16,10 +16,6 @@ public class RestaurantTests : GameTest
         return Object.FindObjectOfType<T>();
     }
 
-    static int Money => Find<GameManager>().collectedMoney;
-
-    static string MoneyText => Pointer.FindAll("Canvas/Money/Text").Single().GetComponent<Text>().text;
-
     [Fact]
     public void DinerIsSeatedServedEatsPaysAndLeaves()
     {
@@ -91,7 +87,7 @@ public class RestaurantTests : GameTest
         Assert.Equal(2 * 10 * 2, Money);
         Assert.False(pile.gameObject.activeSelf);
         Assert.Equal(1, updates);
-        Assert.Equal("40", MoneyText);
+        Assert.Equal("40", Text("Canvas/Money/Text"));
 
         player.position = Vector3.zero;
         Singleton<UpgradeService>.Instance.UpgradeLevel(Upgrade.UpgradeType.BossCollect);
@@ -104,7 +100,7 @@ public class RestaurantTests : GameTest
         Launch(1);
         Engine.Step();
         Assert.Equal(90, Money);
-        Assert.Equal("90", MoneyText);
+        Assert.Equal("90", Text("Canvas/Money/Text"));
     }
 
     [Fact]

@@ -11,12 +11,6 @@ using Xunit;
 
 public class RewardTests : GameTest
 {
-    static bool Shown(string path) => Pointer.FindAll(path).Any();
-
-    static string Text(string path) => Pointer.FindAll(path).First().GetComponent<Text>().text;
-
-    static int Money => Object.FindObjectOfType<GameManager>().collectedMoney;
-
     static RewardService Rewards => Singleton<RewardService>.Instance;
 
     static int SecondsLeft(System.DateTime deadline) => (int)(deadline - TimeHelper.NowDate).TotalSeconds;

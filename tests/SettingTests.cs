@@ -11,8 +11,6 @@ using Xunit;
 
 public class SettingTests : GameTest
 {
-    static bool Open(string path) => Pointer.FindAll(path).Any();
-
     static void TapTitle(int times)
     {
         for (int i = 0; i < times; i++)
@@ -54,9 +52,9 @@ public class SettingTests : GameTest
         TapTitle(4);
         Engine.Run(0.6f);
         TapTitle(4);
-        Assert.False(Open("ButtonMoney"));
+        Assert.False(Shown("ButtonMoney"));
         TapTitle(1);
-        Assert.True(Open("ButtonMoney"));
+        Assert.True(Shown("ButtonMoney"));
     }
 
     [Fact]

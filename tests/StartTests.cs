@@ -10,11 +10,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    static bool Shown(string path)
-    {
-        return Pointer.FindAll(path).Any();
-    }
-
     [Fact]
     public void FirstLaunchShowsTipsBeforeStartWhichLoadsTheGame()
     {

@@ -11,10 +11,6 @@ using Xunit;
 
 public class UpgradeTests : GameTest
 {
-    static bool Shown(string path) => Pointer.FindAll(path).Any();
-
-    static string Text(string path) => Pointer.FindAll(path).First().GetComponent<Text>().text;
-
     static int Cost(float baseCost, int level) => (int)(baseCost * ConfigLoader.mUpgradeAsset.GetProperty(level).rateBossCost);
 
     static void Free(string item, int level)

@@ -2,7 +2,7 @@
  * UI widgets (JOBS 23), one test each: ToggleButton and its group, StageBar with StageToggle,
  * ImageFont, UIEraser, CircleOutline on ModifiedShadow, UILine, UIHelper, RendererHelper,
  * TouchCounter, TrackAction, GuidePath, TransformFollower with CameraFollow, DesignSize,
- * LocalizedNode.
+ * LocalizedNode, CanvasUiManager.Reload.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -352,5 +352,19 @@ public class WidgetTests : GameTest
         LocalizedManager.Instance.SetLanguage(Language.zh_CN);
         Assert.True(zh.activeSelf);
         Assert.False(en.activeSelf);
+    }
+
+    [Fact]
+    public void ReloadShowsAnInterstitialAndRebuildsTheGameScene()
+    {
+        Launch(1);
+        Engine.Run(6);
+        var hud = Object.FindObjectOfType<CanvasUiManager>();
+        hud.Reload();
+        Engine.Run(1);
+        Assert.True(hud == null);
+        Assert.NotNull(Object.FindObjectOfType<CanvasUiManager>());
+        Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Contains("[SDK] interstitial shown", Log);
     }
 }

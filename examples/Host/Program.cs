@@ -47,6 +47,7 @@ public static class Program
         }) { IsBackground = true }.Start();
         // Started after the reader, so piped commands are queued before the first frame.
         Engine.Start(args.Length > 0 ? args[0] : "save");
+        next = clock.Elapsed.TotalSeconds;
         while (!Engine.QuitRequested && !stop)
         {
             if (commands.TryTake(out string line))

@@ -19,11 +19,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_Id;
-        }
-
         public override string ToString()
         {
             return $"{name} ({GetType().Name})";
@@ -91,12 +86,6 @@ namespace UnityEngine
         {
             if (obj != null)
                 Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null)
-                Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

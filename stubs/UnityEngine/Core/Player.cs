@@ -98,11 +98,6 @@ namespace UnityEngine
             Log(string.Format(format, args));
         }
 
-        public static void LogWarning(object message)
-        {
-            Log("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Engine.Errors.Add(message?.ToString());

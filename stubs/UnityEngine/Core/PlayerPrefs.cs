@@ -69,22 +69,11 @@ namespace UnityEngine
             Save();
         }
 
-        public static bool HasKey(string key)
-        {
-            return s_Store.ints.ContainsKey(key) || s_Store.floats.ContainsKey(key) || s_Store.strings.ContainsKey(key);
-        }
-
         static void Remove(string key)
         {
             s_Store.ints.Remove(key);
             s_Store.floats.Remove(key);
             s_Store.strings.Remove(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
         }
 
         public static void DeleteAll()

@@ -16,12 +16,6 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
-
         // The first read gives this renderer its own copy of the shared material.
         public Material material
         {
@@ -70,12 +64,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             m_Bools[name] = value;
-        }
-
-        // A trigger reads back through GetBool as set.
-        public void SetTrigger(string name)
-        {
-            m_Bools[name] = true;
         }
 
         public bool GetBool(string name)

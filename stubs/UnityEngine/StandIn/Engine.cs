@@ -138,12 +138,6 @@ namespace UnityEngine.StandIn
             Input.s_MouseDown = down;
         }
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.s_Width = width;
-            Screen.s_Height = height;
-        }
-
         // ---- objects ----
 
         internal static void Register(GameObject go)

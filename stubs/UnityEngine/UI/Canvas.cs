@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Canvas and UnityEngine.UI.CanvasScaler / GraphicRaycaster (Unity, not
-// available here). Every screen-space canvas at the top of a UI tree covers the screen: its
+// available here). Every canvas at the top of a UI tree is a screen overlay covering the screen: its
 // RectTransform is Screen.width x Screen.height, centred, scale 1, so UI world positions are screen
 // pixels. Raycasts hit raycast-target graphics by their screen rect (rotation ignored).
 using System.Collections.Generic;
@@ -8,26 +8,12 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
-
     public sealed class Canvas : Behaviour
     {
         internal static readonly List<Canvas> s_Canvases = new List<Canvas>();
 
-        [SerializeField] RenderMode m_RenderMode;
         [SerializeField] Camera m_Camera;
         [SerializeField] int m_SortingOrder;
-
-        public RenderMode renderMode
-        {
-            get { return m_RenderMode; }
-            set { m_RenderMode = value; }
-        }
 
         public Camera worldCamera
         {
@@ -54,7 +40,7 @@ namespace UnityEngine
 
         internal void FitScreen()
         {
-            if (m_RenderMode == RenderMode.WorldSpace || transform.parent != null && transform.parent.GetComponentInParent<Canvas>() != null)
+            if (transform.parent != null && transform.parent.GetComponentInParent<Canvas>() != null)
                 return;
             var rt = transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
             rt.sizeDelta = new Vector2(Screen.width, Screen.height);

@@ -11,8 +11,6 @@ namespace UnityEngine
         public Vector3 position;
         public Color32 color;
         public Vector2 uv0;
-
-        public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255) };
     }
 }
 
@@ -22,11 +20,6 @@ namespace UnityEngine.UI
     {
         internal readonly List<UIVertex> m_Verts = new List<UIVertex>();
         readonly List<int> m_Indices = new List<int>();
-
-        public int currentVertCount
-        {
-            get { return m_Verts.Count; }
-        }
 
         public void Clear()
         {
@@ -49,15 +42,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        // Four vertices as two triangles (0,1,2) and (2,3,0).
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = m_Verts.Count;
-            m_Verts.AddRange(verts);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
         }
 
         // Every three vertices of the list make one triangle.
