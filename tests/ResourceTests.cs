@@ -46,6 +46,8 @@ public class ResourceTests : GameTest
         Launch();
         var loader = ResourceLoader.Instance;
         Assert.NotNull(loader.LoadPrefab("Offline").GetComponent<OfflineDialog>());
+        Assert.Equal("Burger", loader.LoadSprite("Burger").name);
+        Assert.Same(loader.grayMat, loader.LoadMaterial("Gray"));
         Assert.Null(loader.LoadPrefab("None"));
         Assert.Null(loader.LoadSprite("None"));
         Assert.Null(loader.LoadMaterial("None"));

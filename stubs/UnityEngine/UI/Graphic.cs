@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Graphic, MaskableGraphic, Image, RawImage and Text (Unity UI, not
+// Stand-in for UnityEngine.UI.Graphic, Image, RawImage and Text (Unity UI, not
 // available here). Nothing is drawn: a graphic's mesh is one quad over its rect, rebuilt at once
 // by SetVerticesDirty and passed through the object's mesh modifiers in component order.
 using System.Collections.Generic;
@@ -107,11 +107,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1;
@@ -143,7 +139,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] Texture m_Texture;
 
@@ -154,7 +150,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] protected string m_Text = "";
 
