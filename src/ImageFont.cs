@@ -25,6 +25,7 @@ public class ImageFont : MonoBehaviour
                 else
                 {
                     img = Instantiate(imageN.gameObject, transform).GetComponent<Image>();
+                    img.gameObject.SetActive(true);
                     numbers.Add(img);
                 }
                 

@@ -1,5 +1,5 @@
 /*
- * Holds the current language; SetLanguage changes it and refreshes every active LocalizedNode.
+ * Holds the current language; SetLanguage changes it and refreshes every LocalizedNode, hidden ones too.
  */
 public class LocalizedManager : Singleton<LocalizedManager>
 {
@@ -8,7 +8,7 @@ public class LocalizedManager : Singleton<LocalizedManager>
     public void SetLanguage(Language lang)
     {
         language = lang;
-        foreach (var node in FindObjectsOfType<LocalizedNode>())
+        foreach (var node in FindObjectsOfType<LocalizedNode>(true))
         {
             node.Refresh();
         }

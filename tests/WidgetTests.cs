@@ -99,6 +99,10 @@ public class WidgetTests : GameTest
         font.mText = "7";
         Assert.Single(go.GetComponentsInChildren<Image>());
         Assert.Same(sprites[7], slots[0].sprite);
+        // Without a point sprite the first slot hides, and slots cloned from it still show.
+        Set(font, "spritesN", sprites.Take(10).ToArray());
+        font.mText = ".123456";
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }.Select(i => sprites[i]), go.GetComponentsInChildren<Image>().Select(s => s.sprite));
     }
 
     [Fact]
@@ -352,6 +356,11 @@ public class WidgetTests : GameTest
         LocalizedManager.Instance.SetLanguage(Language.zh_CN);
         Assert.True(zh.activeSelf);
         Assert.False(en.activeSelf);
+        // A node hidden during the change shows the new language when shown again.
+        go.SetActive(false);
+        LocalizedManager.Instance.SetLanguage(Language.en_US);
+        go.SetActive(true);
+        Assert.True(en.activeSelf);
     }
 
     [Fact]

@@ -107,10 +107,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
             var list = new List<T>();
-            foreach (Object o in Engine.FindObjects(typeof(T)))
+            foreach (Object o in Engine.FindObjects(typeof(T), includeInactive))
                 list.Add((T)o);
             return list.ToArray();
         }

@@ -150,11 +150,11 @@ namespace UnityEngine.StandIn
             return s_Objects.ToArray();
         }
 
-        internal static IEnumerable<Object> FindObjects(Type type)
+        internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive = false)
         {
             foreach (GameObject go in s_Objects.ToArray())
             {
-                if (!go.activeInHierarchy)
+                if (!go.activeInHierarchy && !includeInactive)
                     continue;
                 if (type.IsInstanceOfType(go))
                     yield return go;
