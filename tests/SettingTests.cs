@@ -37,9 +37,9 @@ public class SettingTests : GameTest
         Assert.True(Pointer.Tap("ToggleVibrate"));
         Assert.False(sm.SoundSwitch || sm.MusicSwitch || sm.VibrateSwitch);
         Assert.False(sm.transform.Find("Music").GetComponent<AudioSource>().isPlaying);
-        Pointer.FindAll("SliderSound").Single().GetComponent<Slider>().value = 0;
-        Pointer.FindAll("SliderMusic").Single().GetComponent<Slider>().value = 0.5f;
-        Assert.Equal(0.5f, sm.MusicVoice);
+        Assert.True(Pointer.Drag("SliderSound", new Vector2(-200, 0), 0.1f, () => Engine.Step()));
+        Assert.True(Pointer.Drag("SliderMusic", new Vector2(-65, 0), 0.1f, () => Engine.Step()));
+        Assert.Equal(0.25f, sm.MusicVoice, 3);
         Assert.Equal(0, PlayerPrefs.GetFloat("SoundVoice", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("VibrateSwitch", 1));
 

@@ -50,6 +50,19 @@ namespace UnityEngine.StandIn
             return new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
         }
 
+        // As Unity's event system does, a handler's exception is logged and the others still run.
+        static void Handle(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
         /// <summary>Presses and releases the frontmost active button at the path.</summary>
         public static bool Tap(string path)
         {
@@ -58,12 +71,12 @@ namespace UnityEngine.StandIn
                 return false;
             PointerEventData data = Press(go);
             foreach (var h in go.GetComponents<IPointerDownHandler>())
-                h.OnPointerDown(data);
+                Handle(() => h.OnPointerDown(data));
             Engine.SetPointer(data.position, false);
             foreach (var h in go.GetComponents<IPointerUpHandler>())
-                h.OnPointerUp(data);
+                Handle(() => h.OnPointerUp(data));
             foreach (var h in go.GetComponents<IPointerClickHandler>())
-                h.OnPointerClick(data);
+                Handle(() => h.OnPointerClick(data));
             return true;
         }
 
@@ -76,9 +89,9 @@ namespace UnityEngine.StandIn
             PointerEventData data = Press(go);
             Vector2 start = data.position;
             foreach (var h in go.GetComponents<IPointerDownHandler>())
-                h.OnPointerDown(data);
+                Handle(() => h.OnPointerDown(data));
             foreach (var h in go.GetComponents<IBeginDragHandler>())
-                h.OnBeginDrag(data);
+                Handle(() => h.OnBeginDrag(data));
             int frames = Math.Max(1, (int)Math.Round(seconds * 30));
             for (int i = 1; i <= frames; i++)
             {
@@ -87,14 +100,14 @@ namespace UnityEngine.StandIn
                 data.position = at;
                 Engine.SetPointer(at, true);
                 foreach (var h in go.GetComponents<IDragHandler>())
-                    h.OnDrag(data);
+                    Handle(() => h.OnDrag(data));
                 frame();
             }
             foreach (var h in go.GetComponents<IEndDragHandler>())
-                h.OnEndDrag(data);
+                Handle(() => h.OnEndDrag(data));
             Engine.SetPointer(data.position, false);
             foreach (var h in go.GetComponents<IPointerUpHandler>())
-                h.OnPointerUp(data);
+                Handle(() => h.OnPointerUp(data));
             return true;
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI.Selectable, Button, Toggle, Slider and ScrollRect (Unity UI, not
-// available here). Pointer handlers are called by whoever delivers pointer events; a click acts
-// only while the control is active and interactable. Nothing is drawn.
+// available here). Pointer handlers are called by whoever delivers pointer events; a click, or a
+// press or drag on a slider, acts only while the control is active and interactable. Nothing is drawn.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -78,6 +78,7 @@ namespace UnityEngine.UI
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1;
         [SerializeField] float m_Value;
+        [SerializeField] bool m_WholeNumbers;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         protected Slider()
@@ -101,6 +102,22 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            OnDrag(eventData);
+        }
+
+        // The pointer's place along the rect sets the value: left edge minValue, right edge maxValue.
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable())
+                return;
+            var rt = (RectTransform)transform;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, eventData.position, null, out Vector2 local);
+            float v = Mathf.Lerp(m_MinValue, m_MaxValue, (local.x - rt.rect.xMin) / rt.rect.width);
+            value = m_WholeNumbers ? (float)Math.Round(v) : v;
         }
     }
 
