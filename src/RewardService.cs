@@ -117,6 +117,7 @@ public class RewardService : Singleton<RewardService>
     public void ReceiveLimitReward()
     {
         isLimitOn = false;
+        limitCountdown = 0;
         UnityEngine.Object.FindObjectOfType<GameManager>().AddMoney(limitReward);
         nextLimitTimer = Res.ConfigLoader.mLimitAsset.rewardInterval;
         Singleton<CustomEvent>.Instance.Emit("RefreshLimit");
@@ -138,8 +139,8 @@ public class RewardService : Singleton<RewardService>
 
     private void InitDoubleState()
     {
-        // With no saved deadline (first run), the deadline is set to TimeHelper.StartTime and
-        // isDoubleOn is switched on after firstAppear seconds.
+        // With no saved deadline (first run), the deadline is set to TimeHelper.StartTime; then,
+        // as after a saved boost has expired, isDoubleOn is switched on after firstAppear seconds.
         string deadline = LocalCache.GetString("DoubleDeadline", "");
         if (string.IsNullOrEmpty(deadline))
         {
@@ -150,6 +151,10 @@ public class RewardService : Singleton<RewardService>
         {
             doubleDeadline = DateTime.Parse(deadline);
             isDoubleOn = doubleDeadline > TimeHelper.NowDate;
+            if (!isDoubleOn)
+            {
+                doubleOnTimer = Res.ConfigLoader.mDoubleAsset.firstAppear;
+            }
         }
         Singleton<CustomEvent>.Instance.Emit("RefreshDouble");
     }

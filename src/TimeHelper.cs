@@ -13,10 +13,11 @@ public class TimeHelper
     public static string[] LongMonthNames = new string[] { "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
 
     /// <summary>
-    /// Holds -1 until AutoLoad reads the saved value, which defaults to 0.
+    /// Holds -1 until AutoLoad reads the saved value, which defaults to 0, before the first
+    /// scene loads and so before any service reads the time.
     /// </summary>
     private static int _localTimeDiff = -1;
-    [RuntimeInitializeOnLoadMethod]
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void AutoLoad()
     {
         _localTimeDiff = PlayerPrefs.GetInt("LocalTimeDiff", 0);

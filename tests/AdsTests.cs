@@ -64,6 +64,8 @@ public class AdsTests : GameTest
         Launch();
         Assert.Equal(Record, PlayerPrefs.GetString("showRecords"));
         TimeHelper.LocalTimeDiff += 24 * 3600 * 1000;
+        // A new process holds no offset until the saved one is read.
+        Engine.Start(Path.Combine(DataDir, "other"));
         Launch();
         Assert.Equal("{}", PlayerPrefs.GetString("showRecords"));
     }

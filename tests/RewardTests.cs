@@ -80,6 +80,9 @@ public class RewardTests : GameTest
         Assert.False(Shown("Limit(Clone)"));
         Assert.False(Shown("ButtonLimit"));
         Assert.Equal(limit.rewardInterval, Rewards.nextLimitTimer, 0);
+        // The claim ends the display countdown, so it can't cut the interval short.
+        Engine.Run(limit.appearDuration);
+        Assert.Equal(limit.rewardInterval - limit.appearDuration, Rewards.nextLimitTimer, 0);
         Assert.Empty(Engine.Errors);
     }
 
@@ -114,6 +117,11 @@ public class RewardTests : GameTest
         TimeHelper.LocalTimeDiff += dbl.effectiveMax * 1000;
         Engine.Step();
         Assert.Equal("x2", Text("ButtonDouble/Timer"));
+
+        // After an expired boost, a later launch offers it again after the first-appear delay.
+        Begin();
+        Assert.False(Shown("ButtonDouble"));
+        Assert.True(Engine.RunUntil(() => Shown("ButtonDouble"), dbl.firstAppear));
         Assert.Empty(Engine.Errors);
     }
 
@@ -136,7 +144,7 @@ public class RewardTests : GameTest
         Assert.True(GuideManager.Instance.CheckStep("AutoCash", 1));
         Engine.Step();
         Assert.True(toggle.IsOn);
-        Clock("ButtonAuto/Timer", auto.effectiveOnce);
+        Clock("ToggleAuto/On/Timer", auto.effectiveOnce);
 
         Begin();
         toggle = GameObject.Find("ToggleAuto").GetComponent<ToggleButton>();
@@ -154,6 +162,7 @@ public class RewardTests : GameTest
         TimeHelper.LocalTimeDiff += auto.effectiveMax * 1000;
         Engine.Step();
         Assert.False(toggle.IsOn);
+        Assert.False(Shown("ToggleAuto/On/Timer"));
         Assert.Equal("00:00", Text("Auto(Clone)/Timer"));
         Assert.Empty(Engine.Errors);
     }
