@@ -160,6 +160,11 @@ public class Waiter : People
                         collectedFood.Remove(food);
 
                         table.DeliverFood(food);
+                        // The first dish handed over ends the serving guide.
+                        if (!GuideManager.Instance.CheckStep(GuideID.Delivery, 0))
+                        {
+                            GuideManager.Instance.RunGuideStep(new GuideModel() { id = GuideID.Delivery, isEnd = true });
+                        }
 
                         // Dishes after the removed index sat above it, so each drops one slot.
                         // With four dishes and the second one served, the former third and fourth
@@ -196,6 +201,10 @@ public class Waiter : People
             }
             collectedFood.Add(food);
             food.BeCollected(this);
+            if (!GuideManager.Instance.CheckStep(GuideID.Collect, 0))
+            {
+                GuideManager.Instance.RunGuideStep(new GuideModel() { id = GuideID.Collect });
+            }
 
             // At capacity the waiter becomes Idle, and Restaurant decides between collecting and
             // delivering. Otherwise CollectIdle sends it back to the counter on the next check.

@@ -1,7 +1,7 @@
 /*
- * Guide and places (JOBS 14, 15): after the recorded Collect and Delivery steps the HUD guides the
- * auto cashier, then offers the Unlock step once money covers a locked place; places unlock when
- * paid off or by video and stay unlocked.
+ * Guide and places (JOBS 14, 15): once a waiter has first collected and delivered a dish, the HUD
+ * guides the auto cashier, then offers the Unlock step once money covers a locked place; places
+ * unlock when paid off or by video and stay unlocked.
  */
 using System.Linq;
 using UnityEngine;
@@ -14,24 +14,27 @@ public class GuideTests : GameTest
     public void AutoCashStepThenUnlockStepOnceMoneyCoversAPlace()
     {
         Launch(1);
-        GuideManager.Instance.RunGuideStep(new GuideModel { id = "Collect" });
-        GuideManager.Instance.RunGuideStep(new GuideModel { id = "Delivery" });
-        Launch(1);
         var guide = GuideManager.Instance;
         int completed = 0;
         Singleton<CustomEvent>.Instance.On("GuideCompleted", a => completed++);
+        Singleton<UpgradeService>.Instance.UpgradeWaiterLevel(Upgrade.UpgradeType.WaiterHire, 1);
+        Assert.True(Engine.RunUntil(() => guide.CheckStep("Collect", 0), 20));
+        Assert.False(guide.CheckStep("Delivery", 0));
+        Assert.False(Pointer.FindAll("Mask/Frame").Any());
+        Assert.True(Engine.RunUntil(() => guide.CheckStep("Delivery", 0), 30));
+        Assert.Equal(1, completed);
         Assert.True(Engine.RunUntil(() => Pointer.FindAll("Mask/Frame").Any(), 1));
         Assert.True(Pointer.Tap("ButtonAuto"));
         Assert.True(Pointer.Tap("ButtonVideo"));
         Assert.True(guide.CheckStep("AutoCash", 1));
         Assert.True(Singleton<RewardService>.Instance.IsAutoEffective);
-        Assert.Equal(1, completed);
+        Assert.Equal(2, completed);
 
         Engine.Run(3);
         Assert.False(guide.CheckStep("Unlock", 0));
         Object.FindObjectOfType<GameManager>().AddMoney(200);
         Assert.True(Engine.RunUntil(() => guide.CheckStep("Unlock", 0), 2.1f));
-        Assert.Equal(2, completed);
+        Assert.Equal(3, completed);
         Assert.False(Pointer.FindAll("Mask/Frame").Any());
         Assert.Empty(Engine.Errors);
     }
