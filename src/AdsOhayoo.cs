@@ -91,7 +91,7 @@ public class AdsOhayoo : AdsInterface
 			          "--ssID = " + lgInitSuccessInfo.SsID + "--userUniqueID=" + lgInitSuccessInfo.UserUniqueID);
 		}, (errorCode, errorMessage) =>
 		{
-			string.Format("Init Fail errCode = {0}, errMessage = {1}", errorCode, errorMessage);
+			Debug.Log(string.Format("Init Fail errCode = {0}, errMessage = {1}", errorCode, errorMessage));
 
 			DeviceHelper.PopConfirm("提示", "当前无网络，请开启网络", "确定", () => { Application.Quit(); });
 		});
@@ -581,6 +581,8 @@ public class AdsOhayoo : AdsInterface
 		{
 			Debug.Log($"Ohayoo SplashAd OnAdShowFail_Interaction:{code}, {message}");
 			Invoke("DisposeSplashAd", 1f);
+			onSplashCallback?.Invoke(false);
+			onSplashCallback = null;
 		};
 
 		// Set before the request so ShowSplashAd waits even if it is called before any callback.
@@ -607,8 +609,8 @@ public class AdsOhayoo : AdsInterface
 	}
 
 	/// <summary>
-	/// Callback gets true after the splash closes and false if no splash loaded; it is cleared
-	/// after one call.
+	/// Callback gets true after the splash closes and false if no splash loaded or it fails to
+	/// show; it is cleared after one call.
 	/// </summary>
 	public override IEnumerator ShowSplashAd(System.Action<bool> callback = null)
 	{

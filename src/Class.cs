@@ -46,8 +46,8 @@ public class PairF
 [Serializable]
 public class PairI
 {
-	public float k;
-	public float v;
+	public int k;
+	public int v;
 
 	public PairI(int a, int b)
 	{

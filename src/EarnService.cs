@@ -59,10 +59,9 @@ public class EarnService : Singleton<EarnService>
         // zero.
         pointRecords[id - 1] -= change;
 		isRecordDirty = true;
-        if (pointRecords[id - 1] <= 0)
+        if (pointRecords[id - 1] <= 0 && !unlockPoints.Contains(id))
         {
-			// Every call that leaves the cost at zero or below adds the id again, so duplicates
-			// can occur.
+			// The first call that leaves the cost at zero or below unlocks the point.
 			unlockPoints.Add(id);
 			isUnlockDirty = true;
 		}

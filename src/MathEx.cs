@@ -2,7 +2,7 @@
  * Stateless numeric helpers: ordinal labels, integer ranges and shuffles, abbreviated number
  * strings, point-in-polygon, weighted random picks, and small lerp, rounding and lookup routines.
  * All randomness comes from UnityEngine.Random. FormatFloat and FormatDouble hand large values to
- * FormatInt, and RandomListByWeight repeats RandomByWeight on a shrinking copy.
+ * FormatLong, and RandomListByWeight repeats RandomByWeight on a shrinking copy.
  */
 using System;
 using System.Collections.Generic;
@@ -121,7 +121,7 @@ public struct MathEx
 
     /// <summary>
     /// Values up to 10^minLen keep their ToString text cut to minLen + 2 characters, so 3.14159
-    /// gives "3.141". Larger values are truncated to int and grouped by three.
+    /// gives "3.141". Larger values are truncated to long and grouped by three.
     /// </summary>
     public static string FormatFloat(float number, int minLen = 3)
     {
@@ -132,7 +132,7 @@ public struct MathEx
             return str.Substring(0, minLen + 2);
         }
 
-        return FormatInt((int)number, 3);
+        return FormatLong((long)number, 3);
     }
 
     /// <summary>
@@ -146,7 +146,7 @@ public struct MathEx
             if (str.Length < minLen + 2) return str;
             return str.Substring(0, minLen + 2);
         }
-        return FormatInt((int)number, 3);
+        return FormatLong((long)number, 3);
     }
 
     public static Vector2 Cross(Vector2 vector)
@@ -256,14 +256,17 @@ public struct MathEx
     }
 
     /// <summary>
-    /// Removes each pick from the copy so no item repeats. Each recorded index is a position in the
-    /// copy at that draw. A count above the length makes RemoveAt throw once the copy is empty.
+    /// Removes each pick from the copy so no item repeats. Each recorded index is the pick's
+    /// position in the original. A count above the length makes RemoveAt throw once the copy is
+    /// empty.
     /// </summary>
     public static List<int> RandomListByWeight<T>(T[] list, int count, GetWeight<T> getWeight)
     {
         List<T> clone = new List<T>();
+        List<int> indices = new List<int>();
         foreach (var item in list)
         {
+            indices.Add(clone.Count);
             clone.Add(item);
         }
         List<int> result = new List<int>();
@@ -271,8 +274,9 @@ public struct MathEx
         for (int i = 0; i < count; i++)
         {
             int ret = MathEx.RandomByWeight(clone, getWeight);
-            result.Add(ret);
+            result.Add(indices[ret]);
             clone.RemoveAt(ret);
+            indices.RemoveAt(ret);
         }
 
         return result;
@@ -281,8 +285,10 @@ public struct MathEx
     public static List<int> RandomListByWeight<T>(List<T> list, int count, GetWeight<T> getWeight)
     {
         List<T> clone = new List<T>();
+        List<int> indices = new List<int>();
         foreach (var item in list)
         {
+            indices.Add(clone.Count);
             clone.Add(item);
         }
         List<int> result = new List<int>();
@@ -290,8 +296,9 @@ public struct MathEx
         for (int i = 0; i < count; i++)
         {
             int ret = MathEx.RandomByWeight(clone, getWeight);
-            result.Add(ret);
+            result.Add(indices[ret]);
             clone.RemoveAt(ret);
+            indices.RemoveAt(ret);
         }
 
         return result;

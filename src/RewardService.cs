@@ -252,9 +252,9 @@ public class RewardService : Singleton<RewardService>
                 int total = Singleton<UpgradeService>.Instance.GetTotalWaiters() + 1;
                 if (total > 0)
                 {
-                    // This is integer division, so cycles are whole 30-second blocks rounded down;
-                    // for example, 95 s gives 3. CeilToInt has nothing left to round.
-                    int cycles = Mathf.CeilToInt((exitSeconds / 30));
+                    // Cycles are 30-second blocks, a part block counted whole; for example, 95 s
+                    // gives 4.
+                    int cycles = Mathf.CeilToInt((exitSeconds / 30f));
                     CommonAsset common = Res.ConfigLoader.mCommonAsset;
                     offlineEarn = common.collectOnce * common.collectTimes * cycles * total;
                 }

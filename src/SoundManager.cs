@@ -59,6 +59,7 @@ public class SoundManager : MonoBehaviour
         {
             _MusicVoice = value;
             PlayerPrefs.SetFloat("MusicVoice", value);
+            musicSource.volume = Array.Find(bgmtrack, (BGMClip A) => A.id == bgm).volume * value;
         }
     }
 
@@ -81,7 +82,7 @@ public class SoundManager : MonoBehaviour
                 if (item != null && item.clip != null)
                 {
                     musicSource.clip = item.clip;
-                    musicSource.volume = item.volume;
+                    musicSource.volume = item.volume * MusicVoice;
                 }
 
                 if (MusicSwitch)
@@ -140,9 +141,10 @@ public class SoundManager : MonoBehaviour
     private void Start()
     {
         // Keeps the music source silent at startup when music is disabled, whatever state the
-        // prefab left it in.
+        // prefab left it in, and plays the track at the saved music volume.
         if (!MusicSwitch)
             musicSource.Stop();
+        MusicVoice = _MusicVoice;
     }
 
     public void Play(AudioID id, float vol = -1)

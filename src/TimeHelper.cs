@@ -4,10 +4,10 @@ using UnityEngine;
 public class TimeHelper
 {
     /// <summary>
-    /// The Unix epoch is expressed in local time, so timestamps here are offsets from local
-    /// midnight of 1970-01-01 converted from UTC.
+    /// The Unix epoch in UTC; dates are converted to UTC before the difference is taken, and
+    /// timestamps back to local time, each with its own offset.
     /// </summary>
-    public static DateTime StartTime = TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local); 
+    public static DateTime StartTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
     public static long ServerTimeDiff = 0;
     public static string[] ShortMonthNames = new string[] { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sept", "Oct", "Nov", "Dec" };
     public static string[] LongMonthNames = new string[] { "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
@@ -132,7 +132,7 @@ public class TimeHelper
     /// </summary>
     public static long GetTimeStamp(DateTime date)
     {
-        return (long)(date - StartTime).TotalSeconds;
+        return (long)(date.ToUniversalTime() - StartTime).TotalSeconds;
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class TimeHelper
     /// </summary>
     public static long GetTimeStampMilliSecond(DateTime date)
     {
-        return (long)(date - StartTime).TotalMilliseconds;
+        return (long)(date.ToUniversalTime() - StartTime).TotalMilliseconds;
     }
 
     /// <summary>
@@ -158,7 +158,7 @@ public class TimeHelper
     {
         // Millisecond timestamp times 1000 plus a random 0..999; two calls within the same
         // millisecond can still collide.
-        return (long)(NowDate - StartTime).TotalMilliseconds * 1000 + UnityEngine.Random.Range(0, 1000);
+        return (long)(NowDate.ToUniversalTime() - StartTime).TotalMilliseconds * 1000 + UnityEngine.Random.Range(0, 1000);
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ public class TimeHelper
     public static DateTime GetUnixDateTime(long unix)
     {
         DateTime unixStart = StartTime;
-        return unixStart.AddSeconds(unix);
+        return unixStart.AddSeconds(unix).ToLocalTime();
     }
 
     /// <summary>
@@ -176,7 +176,7 @@ public class TimeHelper
     public static DateTime GetMilliDateTime(long unix)
     {
         DateTime unixStart = StartTime;
-        return unixStart.AddMilliseconds(unix);
+        return unixStart.AddMilliseconds(unix).ToLocalTime();
     }
 
     /// <summary>
@@ -276,7 +276,7 @@ public class TimeHelper
     public static DateTime SecondToDate(long sec)
     {
         DateTime time = StartTime;
-        return time.AddSeconds(sec);
+        return time.AddSeconds(sec).ToLocalTime();
     }
 
     public static string SecondToDateStr(long sec)

@@ -56,6 +56,11 @@ public class UIEraser : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		Reset();
     }
 
+	void OnDestroy()
+	{
+		Destroy(maskTexture);
+	}
+
     public void Reset()
 	{
 		// Pixels already transparent in mainTex start at zero alpha, so CheckProgress counts them
@@ -120,8 +125,9 @@ public class UIEraser : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     void OnMouseMove(Vector2 position)
     {
-		// OnStart fires once per round, since Reset and CompleteEraser both clear isStarted.
-		if (!isStarted)
+		// OnStart fires once per round, from Reset to completion; a draw after completion, such as
+		// the release one, does not start another.
+		if (!isStarted && !isCompleted)
 		{
 			isStarted = true;
 			OnStart?.Invoke();

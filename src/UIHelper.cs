@@ -30,9 +30,8 @@ public static class UIHelper
         {
             while (currentProgress > target)
             {
-                // Falling steps subtract speed whole each frame, with no deltaTime, so at the
-                // default speed 1 the bar drops to the target in one frame.
-                currentProgress = Mathf.Max(currentProgress - speed, target);
+                // Falling steps scale with Time.deltaTime too.
+                currentProgress = Mathf.Max(currentProgress - speed * Time.deltaTime, target);
                 bar.Value = currentProgress;
                 if (progressText != null)
                     progressText.text = Mathf.RoundToInt(currentProgress * 100) + "%";
@@ -62,7 +61,7 @@ public static class UIHelper
         {
             while (currentProgress > target)
             {
-                currentProgress = Mathf.Max(currentProgress - speed, target);
+                currentProgress = Mathf.Max(currentProgress - speed * Time.deltaTime, target);
                 bar.value = currentProgress;
                 if (progressText != null)
                     progressText.text = Mathf.RoundToInt(currentProgress * 100) + "%";
@@ -92,7 +91,7 @@ public static class UIHelper
         {
             while (currentProgress > target)
             {
-                currentProgress = Mathf.Max(currentProgress - speed, target);
+                currentProgress = Mathf.Max(currentProgress - speed * Time.deltaTime, target);
                 bar.fillAmount = currentProgress;
                 if (progressText != null)
                     progressText.text = Mathf.RoundToInt(currentProgress * 100) + "%";
@@ -241,11 +240,11 @@ public static class UIHelper
             button.onClick?.Invoke();
         else
         {
-            // Toggles are driven through OnPointerDown with a new pointer event for the current
+            // Toggles are driven through OnPointerClick with a new pointer event for the current
             // EventSystem.
             Toggle toggle = target.GetComponent<Toggle>();
             if (toggle != null)
-                toggle.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+                toggle.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
         }
     }
 

@@ -130,6 +130,19 @@ public class AdsTests : GameTest
     }
 
     [Fact]
+    public void SplashThatFailsToShowAnswersFalse()
+    {
+        Ready();
+        var sdk = (ByteDance.Union.LGAbsSplashAd)typeof(AdsOhayoo).GetField("_splashAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Ads.GetComponent<AdsOhayoo>());
+        // The SDK reports a show failure where the stand-in would close the splash.
+        sdk.OnDidClose_Interaction = () => sdk.OnAdShowFail_Interaction(1, "show failed");
+        bool? splash = null;
+        Ads.StartCoroutine(Ads.ShowSplashAd(r => splash = r));
+        Assert.True(Engine.RunUntil(() => splash != null, 2));
+        Assert.False(splash);
+    }
+
+    [Fact]
     public void NativeHooksAndOfferwallMessage()
     {
         Ready();

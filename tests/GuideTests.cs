@@ -49,11 +49,13 @@ public class GuideTests : GameTest
         Assert.False(earn.IsPointUnlock(2));
         Assert.Equal(0, earn.ChangePointCost(2, 300));
         Assert.True(earn.IsPointUnlock(2));
+        Assert.Equal(-50, earn.ChangePointCost(2, 50));
         earn.UnlockPointByVideo(3);
+        Assert.Equal(2, earn.GetUnlockPoints());
         Engine.Run(0.6f);
         Launch(1);
         earn = Singleton<EarnService>.Instance;
         Assert.Equal(new[] { false, true, true }, new[] { 1, 2, 3 }.Select(earn.IsPointUnlock));
-        Assert.Equal(0, earn.GetPointCost(2));
+        Assert.Equal(-50, earn.GetPointCost(2));
     }
 }

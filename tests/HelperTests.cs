@@ -16,6 +16,8 @@ public class HelperTests : GameTest
         Assert.Equal("1.2M", MathEx.FormatLong(1234567));
         Assert.Equal("123.4K", MathEx.FormatLong(123456));
         Assert.Equal("12.3K", MathEx.FormatFloat(12345.6f));
+        Assert.Equal("5.0B", MathEx.FormatFloat(5e9f));
+        Assert.Equal("5.0B", MathEx.FormatDouble(5e9));
         var square = new List<Vector2> { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 2), new Vector2(0, 2) };
         Assert.True(MathEx.IsPointInPolygon(new Vector2(1, 1), square));
         Assert.False(MathEx.IsPointInPolygon(new Vector2(3, 1), square));
@@ -23,6 +25,8 @@ public class HelperTests : GameTest
         var picks = Enumerable.Range(0, 400).Select(i => MathEx.RandomByWeight(new[] { 1f, 0, 3 }, w => w)).ToList();
         Assert.DoesNotContain(1, picks);
         Assert.InRange(picks.Count(p => p == 2), 250, 350);
+        for (int i = 0; i < 20; i++)
+            Assert.Equal(new[] { 0, 2 }, MathEx.RandomListByWeight(new[] { 1f, 0, 1 }, 2, w => w).OrderBy(p => p));
         Assert.Equal(3.14f, MathEx.FixedDecimal(3.14159f), 4);
         Assert.Equal(-1.3f, MathEx.FixedDecimal(-1.23f, 1), 4);
     }

@@ -36,9 +36,9 @@ public class OfflineTests : GameTest
 
         Play(60 + 45);
         Assert.True(Engine.RunUntil(() => Pointer.Tap("ButtonCommon"), 1));
-        Assert.Equal("X 20", Pointer.FindAll("Value").Single().GetComponent<Text>().text);
+        Assert.Equal("X 40", Pointer.FindAll("Value").Single().GetComponent<Text>().text);
         Assert.True(Pointer.Tap("ButtonSingle"));
-        Assert.Equal(14420, Money);
+        Assert.Equal(14440, Money);
         Assert.False(DialogManager.Instance.IsDialogShowing);
         Assert.Empty(Engine.Errors);
     }

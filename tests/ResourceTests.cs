@@ -73,9 +73,14 @@ public class ResourceTests : GameTest
         Assert.Equal(3, requests);
 
         Launch();
-        ResourceLoader.Instance.RequestSprite(url + "icon.png", s => c = s);
+        loader = ResourceLoader.Instance;
+        t = null;
+        // A temporary download of a key that the disk cache serves meanwhile still finishes.
+        loader.StartCoroutine(loader.TempSpriteSync(url + "icon.png", s => t = s));
+        loader.RequestSprite(url + "icon.png", s => c = s);
         Assert.NotSame(a, c);
         Assert.Equal(2, c.texture.height);
-        Assert.Equal(3, requests);
+        Assert.True(Wait(() => t != null));
+        Assert.Equal(4, requests);
     }
 }

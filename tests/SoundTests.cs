@@ -29,6 +29,7 @@ public class SoundTests : GameTest
         Assert.Single(sound.oneShots);
         sm.MusicSwitch = false;
         sm.MusicVoice = 0.25f;
+        Assert.Equal(0.6f * 0.25f, music.volume, 4);
         Assert.False(music.isPlaying);
         Launch();
         var again = SoundManager.Instance;
@@ -38,6 +39,7 @@ public class SoundTests : GameTest
         Assert.False(again.MusicSwitch);
         Assert.Equal(0.25f, again.MusicVoice);
         Assert.False(Source(again, "Music").isPlaying);
+        Assert.Equal(0.6f * 0.25f, Source(again, "Music").volume, 4);
         again.MusicSwitch = true;
         Assert.True(Source(again, "Music").isPlaying);
     }

@@ -1,6 +1,7 @@
 /*
  * Time (JOBS 21): TimerHelper's delayed, looping and next-frame calls, "NextDate" when the
- * corrected clock crosses midnight, and TimeHelper.LocalTimeDiff kept across launches.
+ * corrected clock crosses midnight, TimeHelper.LocalTimeDiff kept across launches, and Unix
+ * timestamps in a zone with daylight saving.
  */
 using System;
 using System.IO;
@@ -47,5 +48,25 @@ public class TimeTests : GameTest
         Assert.Equal(0, TimeHelper.LocalTimeDiff);
         Launch();
         Assert.Equal(toLateEvening + 120000, TimeHelper.LocalTimeDiff);
+    }
+
+    [Fact]
+    public void TimestampsKeepTheZoneOffsetOfTheirDate()
+    {
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        try
+        {
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            var summer = new DateTime(2026, 7, 1, 14, 0, 0, DateTimeKind.Local);
+            long stamp = new DateTimeOffset(2026, 7, 1, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds();
+            Assert.Equal(stamp, TimeHelper.GetTimeStamp(summer));
+            Assert.Equal(summer, TimeHelper.GetUnixDateTime(stamp));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
     }
 }

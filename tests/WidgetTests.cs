@@ -54,6 +54,10 @@ public class WidgetTests : GameTest
         Pointer.Tap("Toggle0");
         Assert.True(a.IsOn);
         Assert.Equal(new[] { true, true }, clicks);
+        // A toggle moved to another group no longer answers to the first.
+        a.Group = UI("Other").AddComponent<ToggleButtonGroup>();
+        b.IsOn = true;
+        Assert.Equal(new[] { true, true }, clicks);
     }
 
     [Fact]
@@ -121,8 +125,9 @@ public class WidgetTests : GameTest
         Set(eraser, "mainTex", tex);
         Set(eraser, "completeProgress", 0.6f);
         go.SetActive(true);
-        int done = 0;
+        int done = 0, started = 0;
         eraser.OnComplete = () => done++;
+        eraser.OnStart = () => started++;
         var data = new PointerEventData(EventSystem.current) { position = new Vector2(360, 640) };
         eraser.OnPointerDown(data);
         eraser.OnPointerUp(data);
@@ -134,8 +139,12 @@ public class WidgetTests : GameTest
             Engine.SetPointer(new Vector2(344 + i / 2 * 6, (i + i / 2) % 2 == 0 ? 624 : 656), true);
             Engine.Step();
         }
+        // Resting on the last point completes the card while it is still held.
+        Engine.Step();
+        Assert.Equal(1, done);
         eraser.OnPointerUp(data);
         Assert.Equal(1, done);
+        Assert.Equal(1, started);
         var mask = (Texture2D)go.GetComponent<RawImage>().material.GetTexture("_RendTex");
         Assert.Equal(0f, mask.GetPixel(3, 30).a);
     }
@@ -205,6 +214,9 @@ public class WidgetTests : GameTest
         button.AddClickListener(() => second++);
         button.transform.TriggeClickEvent();
         Assert.Equal((0, 1), (first, second));
+        var toggle = UI("Toggle").AddComponent<Toggle>();
+        toggle.transform.TriggeClickEvent();
+        Assert.True(toggle.isOn);
 
         var bar = UI("Bar").AddComponent<MaskBar>();
         Set(bar, "mask", (RectTransform)UI("Mask", bar.transform).transform);
@@ -216,6 +228,7 @@ public class WidgetTests : GameTest
         Assert.Equal(1, bar.Value);
         Assert.Equal("100%", label.text);
         bar.StartCoroutine(UIHelper.ProgressTo(bar, 0.2f));
+        Engine.Run(1);
         Assert.Equal(0.2f, bar.Value);
     }
 

@@ -344,7 +344,7 @@ namespace Res
         private IEnumerator DoTempSprite(string id, string url, System.Action<int> callback)
         {
             yield return HttpHelper.DownloadWebTexture(url, (ret) => {
-                resCache.Add(id, ret);
+                resCache[id] = ret;
                 callback(1);
             }, () => {
                 callback(2);

@@ -66,7 +66,6 @@ namespace UnityEngine.UI
             get { return group; }
             set
             {
-                group = value;
                 SetToggleGroup(value, true);
             }
         }

@@ -61,10 +61,24 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
+        [SerializeField] bool m_IsOn;
+
         protected Toggle()
         {
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { m_IsOn = value; }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+                isOn = !isOn;
         }
     }
 
