@@ -135,10 +135,10 @@ public class AdsOhayoo : AdsInterface
 
 			Debug.Log("Ohayoo BannerAd onBannerAdLoaded");
 		};
-		_bannerAd.OnLoadError = delegate(int i, string s)
+		_bannerAd.OnLoadError = delegate(int code, string message)
 		{
 			isLoadingBanner = false;
-			Debug.Log($"Ohayoo BannerAd onLoadError: {i}, {s}");
+			Debug.Log($"Ohayoo BannerAd onLoadError: {code}, {message}");
 		};
 		_bannerAd.OnAdShow_Interaction = delegate { Debug.Log($"Ohayoo BannerAd OnAdShow_Interaction"); };
 		_bannerAd.OnAdClicked_Interaction = delegate { Debug.Log($"Ohayoo BannerAd OnAdClicked_Interaction"); };
@@ -352,7 +352,7 @@ public class AdsOhayoo : AdsInterface
 		_rewardVideoAd.OnAdVideoDidSkip = delegate { OnSkippedVideo(); };
 		_rewardVideoAd.OnRewardAdLoaded = delegate { OnRewardAdLoaded(); };
 		_rewardVideoAd.OnRewardAdCached = delegate { OnRewardAdCached(); };
-		_rewardVideoAd.OnLoadError = delegate(int i, string s) { OnLoadError(i, s); };
+		_rewardVideoAd.OnLoadError = delegate(int code, string message) { OnLoadError(code, message); };
 		_rewardVideoAd.OnAdShow_Interaction = delegate { OnAdShow(); };
 		_rewardVideoAd.OnAdClose_Interaction = delegate { OnAdClose(); };
 		_rewardVideoAd.OnRewardAdVerify_Interaction = delegate(bool b, float f, string arg3)
@@ -562,9 +562,9 @@ public class AdsOhayoo : AdsInterface
 			isSplashAdLoading = false;
 			isSplashAdLoaded = true;
 		};
-		_splashAd.OnLoadError = delegate(int i, string s)
+		_splashAd.OnLoadError = delegate(int code, string message)
 		{
-			Debug.Log($"Ohayoo SplashAd OnLoadError：{i}, {s}");
+			Debug.Log($"Ohayoo SplashAd OnLoadError：{code}, {message}");
 			Invoke("DisposeSplashAd", 1f);
 			isSplashAdLoading = false;
 		};

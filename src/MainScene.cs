@@ -92,20 +92,20 @@ public class MainScene : BaseView
 
         GlobalMask.Instance.mIsLoading = false;
 
-        // Success sets isVerify to b1, so an invalid real name keeps the coroutine waiting for the
+        // Success sets isVerify to isValid, so an invalid real name keeps the coroutine waiting for the
         // global success callback. Failure shows the offline prompt, which quits, only when not
         // yet verified.
-        _realName.CheckDeviceRealName((b, b1) =>
+        _realName.CheckDeviceRealName((isAdult, isValid) =>
         {
-            isVerify = b1;
-            Debug.Log($"onCheckDeviceRealNameSuccess: {b}, {b1}");
+            isVerify = isValid;
+            Debug.Log($"onCheckDeviceRealNameSuccess: {isAdult}, {isValid}");
 
             // 用户已经实名后回调
-            // b 标记是否成年人
-            // b1 标记实名是否有效
-        }, (i, s) =>
+            // isAdult 标记是否成年人
+            // isValid 标记实名是否有效
+        }, (code, err) =>
         {
-            Debug.Log($"onCheckDeviceRealNameFail: {i}, {s}");
+            Debug.Log($"onCheckDeviceRealNameFail: {code}, {err}");
 
             if (!isVerify)
             {

@@ -77,17 +77,17 @@ public struct MathEx
         string[] units = { "", "K", "M", "B", "T", "aa", "bb", "cc", "dd", "ee", "ff", "gg", "hh", "ii", "jj", "kk", "ll", "mm", "nn", "oo" };
 
         int index = Mathf.FloorToInt((len - 1) / minLen);
-        int squotient = len % minLen;
+        int leadingDigits = len % minLen;
         // A zero remainder means a full group, so 123456 keeps three digits and becomes "123.4K".
-        squotient = squotient == 0 ? minLen : squotient;
+        leadingDigits = leadingDigits == 0 ? minLen : leadingDigits;
 
         string result = "";
-        for (int i = 0; i < squotient; ++i)
+        for (int i = 0; i < leadingDigits; ++i)
         {
             result += str[i].ToString();
         }
         result += ".";
-        result += str[squotient].ToString();
+        result += str[leadingDigits].ToString();
         result += units[index];
 
         return result;
@@ -104,16 +104,16 @@ public struct MathEx
         string[] units = { "", "K", "M", "B", "T", "aa", "bb", "cc", "dd", "ee", "ff", "gg", "hh", "ii", "jj", "kk", "ll", "mm", "nn", "oo" };
 
         int index = Mathf.FloorToInt((len - 1) / minLen);
-        int squotient = len % minLen;
-        squotient = squotient == 0 ? minLen : squotient;
+        int leadingDigits = len % minLen;
+        leadingDigits = leadingDigits == 0 ? minLen : leadingDigits;
 
         string result = "";
-        for (int i = 0; i < squotient; ++i)
+        for (int i = 0; i < leadingDigits; ++i)
         {
             result += str[i].ToString();
         }
         result += ".";
-        result += str[squotient].ToString();
+        result += str[leadingDigits].ToString();
         result += units[index];
 
         return result;

@@ -15,16 +15,16 @@ public class NativeAdList : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 	private RectInt listRect;
 	private void Start()
 	{
-		var leftRate = RectTransformUtility.WorldToScreenPoint(Camera.main, left.position);
+		var leftPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, left.position);
 		// Screen space has y going up, so subtracting from the screen height makes y count down
 		// from the top.
-		var topRate = new Vector2Int(0, Screen.height) - RectTransformUtility.WorldToScreenPoint(Camera.main, top.position);
-		var rightRate = new Vector2Int(0, Screen.height) - RectTransformUtility.WorldToScreenPoint(Camera.main, bottom.position);
-		var bottomRate = RectTransformUtility.WorldToScreenPoint(Camera.main, right.position);
+		var topPoint = new Vector2Int(0, Screen.height) - RectTransformUtility.WorldToScreenPoint(Camera.main, top.position);
+		var bottomPoint = new Vector2Int(0, Screen.height) - RectTransformUtility.WorldToScreenPoint(Camera.main, bottom.position);
+		var rightPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, right.position);
 
 		// Width is the right x minus the left x; height is the bottom depth minus the top depth,
 		// both measured from the top.
-		listRect = new RectInt((int) leftRate.x, (int) topRate.y, (int) (bottomRate.x - leftRate.x), (int) (rightRate.y - topRate.y));
+		listRect = new RectInt((int) leftPoint.x, (int) topPoint.y, (int) (rightPoint.x - leftPoint.x), (int) (bottomPoint.y - topPoint.y));
 		RegisterAll();
 	}
 

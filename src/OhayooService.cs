@@ -10,7 +10,7 @@ public class OhayooService : Singleton<OhayooService>
 	{
 		_account = new LGAndroidAccount();
 		LGAbsAccount.GlobalLoginSuccessCallback = delegate(LGUser user, LGLoginInvokeMode mode) { Debug.Log($"登录成功：{user}, {mode}"); };
-		LGAbsAccount.GlobalLoginFailCallback = delegate(int i, string s, LGLoginInvokeMode mode) { Debug.Log($"登录失败：{i}, {s}, {mode}"); };
+		LGAbsAccount.GlobalLoginFailCallback = delegate(int code, string message, LGLoginInvokeMode mode) { Debug.Log($"登录失败：{code}, {message}, {mode}"); };
 		_account.NormalLogin();
 		// Read right after NormalLogin starts, so it may reflect the state before login ends.
 		Debug.Log($"是否游客登陆?{_account.IsVisitor()}");

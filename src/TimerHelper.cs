@@ -31,29 +31,29 @@ public class TimerHelper : Singleton<TimerHelper>
 	{
 		// Scaled wait, so it pauses while Time.timeScale is 0; the action is dropped if the host
 		// object is disabled or destroyed.
-		Instance.StartCoroutine(Instance.DealyAction(delay, action));
+		Instance.StartCoroutine(Instance.DelayAction(delay, action));
 	}
 
     public static void CallDelay(MonoBehaviour self, float delay, Action action)
     {
         // Runs on the caller's object, so the pending action is dropped when that object is
         // disabled or destroyed.
-        self.StartCoroutine(Instance.DealyAction(delay, action));
+        self.StartCoroutine(Instance.DelayAction(delay, action));
     }
 
 	public static void CallUnscaleDelay(float delay, Action action)
 	{
-		Instance.StartCoroutine(Instance.UnscaleDealyAction(delay, action));
+		Instance.StartCoroutine(Instance.UnscaleDelayAction(delay, action));
 	}
 
-	IEnumerator UnscaleDealyAction(float delay, Action action)
+	IEnumerator UnscaleDelayAction(float delay, Action action)
 	{
 		// Real time, so it still fires while the game is paused by timeScale.
 		yield return new WaitForSecondsRealtime(delay);
 		action();
 	}
 
-	IEnumerator DealyAction(float delay, Action action)
+	IEnumerator DelayAction(float delay, Action action)
     {
         yield return new WaitForSeconds(delay);
         action();
@@ -61,15 +61,15 @@ public class TimerHelper : Singleton<TimerHelper>
 
     public static void CallNextFrame(Action action)
     {
-        Instance.StartCoroutine(Instance.DealyFrameAction(action));
+        Instance.StartCoroutine(Instance.DelayFrameAction(action));
     }
 
     public static void CallNextFrame(MonoBehaviour self, Action action)
     {
-        self.StartCoroutine(Instance.DealyFrameAction(action));
+        self.StartCoroutine(Instance.DelayFrameAction(action));
     }
 
-    IEnumerator DealyFrameAction(Action action)
+    IEnumerator DelayFrameAction(Action action)
     {
         // Waits for the end of the current frame, not the start of the next one.
         yield return new WaitForEndOfFrame();

@@ -51,22 +51,22 @@ public class UpgradeBossDialog : Dialog
     }
 
     /// <summary>
-    /// Despite its name, ignores holds the items that can be upgraded right now; one of them is
-    /// picked at random to show the finger hint.
+    /// avaliableItems holds the items that can be upgraded right now; one of them is picked at
+    /// random to show the finger hint.
     /// </summary>
     private void CheckTips()
     {
-        List<UpgradeItem> ignores = new List<UpgradeItem>();
+        List<UpgradeItem> avaliableItems = new List<UpgradeItem>();
         foreach (var item in items)
         {
             if (Singleton<UpgradeService>.Instance.IsBossUpgradeAvaliable(item.type))
             {
-                ignores.Add(item);
+                avaliableItems.Add(item);
             }
         }
-        if (ignores.Count > 0)
+        if (avaliableItems.Count > 0)
         {
-            ignores[Random.Range(0, ignores.Count)].ShowFinger();
+            avaliableItems[Random.Range(0, avaliableItems.Count)].ShowFinger();
         }
     }
 }

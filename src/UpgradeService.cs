@@ -136,8 +136,8 @@ public class UpgradeService : Singleton<UpgradeService>
         int capLevel = GetBossLevel(Upgrade.UpgradeType.BossCapacity);
         // Uses the property at the current level, not the next one, and adds its rateBossCap to
         // the base capacity; for example, a base of 4 plus a rate of 2 gives 6.
-        UpgradeAsset.Property pptNext = Res.ConfigLoader.mUpgradeAsset.GetProperty(capLevel);
-        bossCapacity = Res.ConfigLoader.mCommonAsset.capacityBase + pptNext.rateBossCap;
+        UpgradeAsset.Property ppt = Res.ConfigLoader.mUpgradeAsset.GetProperty(capLevel);
+        bossCapacity = Res.ConfigLoader.mCommonAsset.capacityBase + ppt.rateBossCap;
     }
 
     public int GetBossCapacity()
@@ -245,8 +245,8 @@ public class UpgradeService : Singleton<UpgradeService>
             {
                 // Like the owner capacity, this uses the property at the current level. For
                 // example, a rateWaiterCap of 3 added to a baseWaiterCap of 5 gives 8.
-                UpgradeAsset.Property pptNext = Res.ConfigLoader.mUpgradeAsset.GetProperty(kvp.Value.level);
-                waiterCapacitys.Add(kvp.Key, Res.ConfigLoader.mBaseAsset.baseWaiterCap + pptNext.rateWaiterCap);
+                UpgradeAsset.Property ppt = Res.ConfigLoader.mUpgradeAsset.GetProperty(kvp.Value.level);
+                waiterCapacitys.Add(kvp.Key, Res.ConfigLoader.mBaseAsset.baseWaiterCap + ppt.rateWaiterCap);
             }
         }
     }

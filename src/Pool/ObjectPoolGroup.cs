@@ -53,9 +53,9 @@ namespace Pool
                 else
                 {
                     ret = GameObject.Instantiate(prefabDict[param.name]).transform;
-                    var in_play = ret.gameObject.AddComponent<SpawnObject>();
-                    in_play.id = param.id;
-                    in_play.prefabName = param.name;
+                    var spawnObject = ret.gameObject.AddComponent<SpawnObject>();
+                    spawnObject.id = param.id;
+                    spawnObject.prefabName = param.name;
                 }
                 ret.parent = param.parent;
                 return ret;
