@@ -42,9 +42,9 @@ public class UpgradeService : Singleton<UpgradeService>
 
     public int GetLevel(Upgrade.UpgradeType type, int id = 0)
     {
-        // Types whose underlying value is 2 or lower go to the owner table and the rest to the
-        // per-id waiter table, so id is ignored for owner upgrades.
-        if ((int)type <= 2) return GetBossLevel(type);
+        // Types up to BossTime go to the owner table and the rest to the per-id waiter table, so
+        // id is ignored for owner upgrades.
+        if (type <= Upgrade.UpgradeType.BossTime) return GetBossLevel(type);
         else return GetWaiterLevel(type, id);
     }
 
@@ -52,7 +52,7 @@ public class UpgradeService : Singleton<UpgradeService>
     {
         // Uses the same split as GetLevel; this method only raises the level and neither checks
         // nor spends money.
-        if ((int)type <= 2) UpgradeBossLevel(type);
+        if (type <= Upgrade.UpgradeType.BossTime) UpgradeBossLevel(type);
         else UpgradeWaiterLevel(type, id);
     }
 
