@@ -100,8 +100,8 @@ public class Customer : People
         {
             // Gives the icon the camera's forward and up axes, so it stays flat to the screen
             // while the body turns.
-            orderedFoodSprite.transform.LookAt(orderedFoodSprite.transform.position + Camera.main.transform.rotation * -Vector3.back,
-                                Camera.main.transform.rotation * -Vector3.down);
+            orderedFoodSprite.transform.LookAt(orderedFoodSprite.transform.position + Camera.main.transform.rotation * Vector3.forward,
+                                Camera.main.transform.rotation * Vector3.up);
         }
 
 
