@@ -10,8 +10,8 @@ public class Adapter2D : MonoBehaviour
 	void Start()
 	{
 		// Pixels per world unit, e.g. 1280 px over size 5 gives 256.
-		float pixelsPerUnit = (float) Screen.height / GetComponent<Camera>().orthographicSize;
-		float currOrtSize = (float) Screen.width / pixelsPerUnit;
+		float pixelsPerUnit = Screen.height / GetComponent<Camera>().orthographicSize;
+		float currOrtSize = Screen.width / pixelsPerUnit;
 
 
 	}

@@ -71,7 +71,7 @@ public class CircleOutline : ModifiedShadow
             float dx = circleDX * i;
             float dy = circleDY * i;
 
-            float rad = (2 * Mathf.PI) / (float)sampleCount;
+            float rad = (2 * Mathf.PI) / sampleCount;
             // Odd rings turn half a step so their copies fall between those of the even rings.
             float offs = (i % 2) * rad * 0.5f;
 

@@ -20,7 +20,7 @@ public class DoubleDialog : Dialog
     {
         if (Singleton<RewardService>.Instance.IsDoubleEffective)
         {
-            int totalSecondNow = (int)(Singleton<RewardService>.Instance.doubleDeadline - TimeHelper.NowDate).TotalSeconds;;    
+            int totalSecondNow = (int)(Singleton<RewardService>.Instance.doubleDeadline - TimeHelper.NowDate).TotalSeconds;
             // Fraction of effectiveMax still left; 60 seconds with a maximum of 240 gives 0.25.
             progressBar.value = (float)totalSecondNow / Res.ConfigLoader.mDoubleAsset.effectiveMax;
             textTimer.text = TimeHelper.SecondToTime(totalSecondNow, true);

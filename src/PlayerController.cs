@@ -22,10 +22,6 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float time = Time.time;
-
-        float finalScrollSpeed = scrollSpeed;
-
         Vector2 direction = joystick.direction;
 
 

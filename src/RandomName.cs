@@ -1056,8 +1056,7 @@ public class RandomName
     /// </summary>
     public static string Generate()
     {
-        string name = FIRST_NAMES[Random.Range(0, FIRST_NAMES.Length)] + " " + LAST_NAMES[Random.Range(0, LAST_NAMES.Length)];
-        return name;
+        return FIRST_NAMES[Random.Range(0, FIRST_NAMES.Length)] + " " + LAST_NAMES[Random.Range(0, LAST_NAMES.Length)];
     }
     /// <summary>
     /// Returns one word, padded with digits so the total reaches len when the word is shorter. A

@@ -254,7 +254,7 @@ public class RewardService : Singleton<RewardService>
                 {
                     // Cycles are 30-second blocks, a part block counted whole; for example, 95 s
                     // gives 4.
-                    int cycles = Mathf.CeilToInt((exitSeconds / 30f));
+                    int cycles = Mathf.CeilToInt(exitSeconds / 30f);
                     CommonAsset common = Res.ConfigLoader.mCommonAsset;
                     offlineEarn = common.collectOnce * common.collectTimes * cycles * total;
                 }

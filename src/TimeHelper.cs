@@ -99,11 +99,11 @@ public class TimeHelper
         {
             // Example: now Friday 10:00 with target Monday 09:00 gives (1-5+7) days minus 1 hour,
             // which is 2 days 23 hours.
-            diff = ((int)weekday.day - (int)now.DayOfWeek + 7) * 1 * 24 * 3600 + (int)(newSec - nowSec);
+            diff = ((int)weekday.day - (int)now.DayOfWeek + 7) * 24 * 3600 + (newSec - nowSec);
         }
         else if (now.DayOfWeek < weekday.day || (now.DayOfWeek == weekday.day && nowSec < newSec))
         {
-            diff = ((int)weekday.day - (int)now.DayOfWeek) * 24 * 3600 + (int)(newSec - nowSec);
+            diff = ((int)weekday.day - (int)now.DayOfWeek) * 24 * 3600 + (newSec - nowSec);
         }
 
         // Returns seconds, unlike GetMilliSecondsToday, which returns milliseconds.
@@ -166,8 +166,7 @@ public class TimeHelper
     /// </summary>
     public static DateTime GetUnixDateTime(long unix)
     {
-        DateTime unixStart = StartTime;
-        return unixStart.AddSeconds(unix).ToLocalTime();
+        return StartTime.AddSeconds(unix).ToLocalTime();
     }
 
     /// <summary>
@@ -175,8 +174,7 @@ public class TimeHelper
     /// </summary>
     public static DateTime GetMilliDateTime(long unix)
     {
-        DateTime unixStart = StartTime;
-        return unixStart.AddMilliseconds(unix).ToLocalTime();
+        return StartTime.AddMilliseconds(unix).ToLocalTime();
     }
 
     /// <summary>
@@ -217,7 +215,7 @@ public class TimeHelper
         // Shows the two largest units: 90061 s becomes "1d 1h", and 3700 s becomes "1h 1m".
         long day = sec / (3600 * 24);
         long hour = sec % (3600 * 24) / 3600;
-        long min = sec % (3600) / 60;
+        long min = sec % 3600 / 60;
         long second = sec % 60;
         if (day > 0)
         {
@@ -275,8 +273,7 @@ public class TimeHelper
 
     public static DateTime SecondToDate(long sec)
     {
-        DateTime time = StartTime;
-        return time.AddSeconds(sec).ToLocalTime();
+        return StartTime.AddSeconds(sec).ToLocalTime();
     }
 
     public static string SecondToDateStr(long sec)

@@ -179,12 +179,12 @@ public class UIEraser : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		points.Add(end - delta);
 		points.Add(start - delta);
 
-		int x = (int)Mathf.Max((int)Mathf.Min(points[0].x, points[1].x, points[2].x, points[3].x), 0);
+		int x = Mathf.Max((int)Mathf.Min(points[0].x, points[1].x, points[2].x, points[3].x), 0);
 		// width and height hold the exclusive end coordinates of the clamped bounding box, not
 		// sizes.
-		int width = (int)Mathf.Min((int)Mathf.Max(points[0].x, points[1].x, points[2].x, points[3].x), maskTexture.width);
-		int y = (int)Mathf.Max((int)Mathf.Min(points[0].y, points[1].y, points[2].y, points[3].y), 0);
-		int height = (int)Mathf.Min((int)Mathf.Max(points[0].y, points[1].y, points[2].y, points[3].y), maskTexture.height);
+		int width = Mathf.Min((int)Mathf.Max(points[0].x, points[1].x, points[2].x, points[3].x), maskTexture.width);
+		int y = Mathf.Max((int)Mathf.Min(points[0].y, points[1].y, points[2].y, points[3].y), 0);
+		int height = Mathf.Min((int)Mathf.Max(points[0].y, points[1].y, points[2].y, points[3].y), maskTexture.height);
 
 		for (int i = x; i < width; i++)
 		{

@@ -146,12 +146,10 @@ public class Waiter : People
             // case, reaching the target table ends the trip in Idle.
             if (table.state == Table.State.Occupied && table.food == null)
             {
-                int i = -1;
                 // Searches from the top of the stack downward, so the most recently collected
                 // matching dish is served.
                 for (int f = collectedFood.Count - 1; f >= 0; f--)
                 {
-                    i++;
                     var food = collectedFood[f];
                     if (food.foodIndex == table.customer.foodIndex)
                     {
