@@ -55,9 +55,9 @@ public class CircleOutline : ModifiedShadow
         // Total copies over all rings as an arithmetic series: defaults 4 and 6 give (8+2)*2/2 =
         // 10, and capacity reserves the original plus 10 copies.
         int cnt = ((m_firstSample * 2) + (m_sampleIncrement * (m_circleCount - 1))) * m_circleCount / 2;
-        int neededCpacity = verts.Count * (cnt + 1);
-        if (verts.Capacity < neededCpacity)
-            verts.Capacity = neededCpacity;
+        int neededCapacity = verts.Count * (cnt + 1);
+        if (verts.Capacity < neededCapacity)
+            verts.Capacity = neededCapacity;
 
         int start = 0;
         int end = verts.Count;

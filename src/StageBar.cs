@@ -2,7 +2,7 @@
  * Shows a progress value on an optional fill image and slider, and switches on each StageToggle
  * marker once progress reaches its mValue. Setting mProgress jumps straight to a value and cancels
  * any running animation. ProgressTo climbs toward a target over frames and reports each newly lit
- * stage by index. currentStage counts the stages already reported until ResetPregress.
+ * stage by index. currentStage counts the stages already reported until ResetProgress.
  */
 using System;
 using System.Collections;
@@ -36,7 +36,7 @@ public class StageBar : MonoBehaviour
 
 	void Awake()
 	{
-		ResetPregress();
+		ResetProgress();
 	}
 
 	void RefreshStages()
@@ -62,7 +62,7 @@ public class StageBar : MonoBehaviour
         }
     }
 
-	public void ResetPregress()
+	public void ResetProgress()
 	{
 		mProgress = 0;
 

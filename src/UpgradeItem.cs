@@ -101,10 +101,10 @@ public class UpgradeItem : BaseView
     /// </summary>
     private void OnButtonCost()
     {
-        var money = Object.FindObjectOfType<GameManager>();
-        if (money.collectedMoney >= cost)
+        var gameManager = Object.FindObjectOfType<GameManager>();
+        if (gameManager.collectedMoney >= cost)
         {
-            money.CostMoney(cost);
+            gameManager.CostMoney(cost);
             Upgrade();
         }
         else

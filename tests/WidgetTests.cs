@@ -78,7 +78,7 @@ public class WidgetTests : GameTest
         bar.mProgress = 0.5f;
         Assert.True(stages[0].mIsOn);
         Assert.False(stages[1].mIsOn);
-        bar.ResetPregress();
+        bar.ResetProgress();
         var lit = new List<int>();
         bool done = false;
         bar.ProgressTo(1, lit.Add, () => done = true);
