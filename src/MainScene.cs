@@ -92,8 +92,8 @@ public class MainScene : BaseView
 
         GlobalMask.Instance.mIsLoading = false;
 
-        // Success sets isVerify to isValid, so an invalid real name keeps the coroutine waiting for the
-        // global success callback. Failure shows the offline prompt, which quits, only when not
+        // Success sets isVerify to isValid, so an invalid real name keeps the coroutine waiting for
+        // the global success callback. Failure shows the offline prompt, which quits, only when not
         // yet verified.
         _realName.CheckDeviceRealName((isAdult, isValid) =>
         {
